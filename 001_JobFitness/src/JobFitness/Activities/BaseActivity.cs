@@ -1,0 +1,121 @@
+using System;
+using Android.App;
+using Lib.Models;
+
+namespace JobFitness.Activities
+{
+    [Activity(Label = "JobFitness", ScreenOrientation = Android.Content.PM.ScreenOrientation.Portrait)]
+    public class BaseActivity : Activity
+    {
+        protected override void OnCreate(Android.OS.Bundle bundle)
+        {
+            base.OnCreate(bundle);
+            // The built-in title view is only there when the window shows a standard title bar, so
+            // the lookup can return null and the recolouring is skipped.
+            Android.Widget.TextView v = (Android.Widget.TextView)Window.FindViewById(Android.Resource.Id.Title);
+            if (v != null)
+            {
+                v.SetTextColor(Android.Graphics.Color.White);
+                // The title's parent is the bar strip itself; painting it gives the whole bar the
+                // title_background colour, not just the text.
+                var v2 = v.Parent;
+                if (v2 != null && v2 is Android.Views.View)
+                {
+                    var view = (Android.Views.View)v2;
+                    view.SetBackgroundColor(this.Resources.GetColor(Resource.Color.title_background));
+                }
+            }
+        }
+
+        public override bool OnOptionsItemSelected(Android.Views.IMenuItem item)
+        {
+            // Each handled item returns true so the framework stops dispatching it; ids not listed
+            // here fall through to the base handling.
+            switch (item.ItemId)
+            {
+                case Resource.Id.menu_PreventDamages:
+                    OnMenuPreventDamages();
+                    return true;
+                case Resource.Id.menu_EnergyBoost:
+                    OnMenuEnergyBoost();
+                    return true;
+                case Resource.Id.menu_FavouriteExercises:
+                    OnMenuFavouriteExercises();
+                    return true;
+                case Resource.Id.menu_Notifications:
+                    OnMenuNotifications();
+                    return true;
+                case Resource.Id.menu_AboutApp:
+                    OnMenuAboutApp();
+                    return true;
+                default:
+                    return base.OnOptionsItemSelected(item);
+            }
+        }
+
+        protected void OnMenuPreventDamages()
+        {
+            Android.Content.Intent newIntent = new Android.Content.Intent(this, typeof(JobFitness.Activities.BodyPartActivity));
+            // ClearTop reuses an existing instance of the target screen and closes the screens
+            // above it, so repeated menu use does not stack duplicates.
+            newIntent.SetFlags(Android.Content.ActivityFlags.ClearTop | Android.Content.ActivityFlags.NewTask);
+            this.StartActivity(newIntent);
+        }
+
+        protected void OnMenuEnergyBoost()
+        {
+            // Launched without ClearTop, so the boost section opens on top of the current screen
+            // and Back returns to it.
+            Android.Content.Intent newIntent = new Android.Content.Intent(this, typeof(JobFitness.Activities.Bost.BoostMainActivity));
+            this.StartActivity(newIntent);
+        }
+
+        protected void OnMenuFavouriteExercises()
+        {
+            Android.Content.Intent newIntent = new Android.Content.Intent(this, typeof(JobFitness.Activities.ExerciseListActivity));
+            // ExerciseListActivity reads this flag to list favourites only, instead of using a
+            // ChosenBodyPart extra.
+            newIntent.PutExtra("FavouritesOnly", true);
+            newIntent.SetFlags(Android.Content.ActivityFlags.ClearTop | Android.Content.ActivityFlags.NewTask);
+            this.StartActivity(newIntent);
+        }
+
+        protected void OnMenuNotifications()
+        {
+            Android.Content.Intent newIntent = new Android.Content.Intent(this, typeof(JobFitness.Activities.RemindersActivity));
+            newIntent.SetFlags(Android.Content.ActivityFlags.ClearTop | Android.Content.ActivityFlags.NewTask);
+            this.StartActivity(newIntent);
+        }
+
+        protected void OnMenuAboutApp()
+        {
+            Android.Content.Intent newIntent = new Android.Content.Intent(this, typeof(JobFitness.Activities.AboutAppActivity));
+            newIntent.SetFlags(Android.Content.ActivityFlags.ClearTop | Android.Content.ActivityFlags.NewTask);
+            this.StartActivity(newIntent);
+        }
+
+        protected void LogError(Exception ex)
+        {
+            Android.Util.Log.Debug("JobFitness", ex.Message + " - " + ex.StackTrace);
+        }
+
+        /// <summary>
+        /// Unlike ShowShortToast, this makes its toast on the calling thread, so it should only be
+        /// called from the UI thread.
+        /// </summary>
+        protected void LogError(Exception ex, string toastMessage)
+        {
+            Android.Util.Log.Debug("JobFitness", ex.Message + " - " + ex.StackTrace);
+            Android.Widget.Toast.MakeText(this, toastMessage + " - " + ex.Message, Android.Widget.ToastLength.Long).Show();
+        }
+
+        protected void ShowShortToast(string message)
+        {
+            // Posted to the UI thread so that background work can call this too.
+            this.RunOnUiThread(() =>
+            {
+                Android.Widget.Toast.MakeText(this, message, Android.Widget.ToastLength.Short).Show();
+            });
+        }
+    }
+}
