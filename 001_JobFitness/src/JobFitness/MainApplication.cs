@@ -7,6 +7,7 @@ using Melrotia.Localization;
 
 namespace JobFitness
 {
+    [Application]
     public class MainApplication : Application
     {
         /// <summary>
@@ -22,5 +23,19 @@ namespace JobFitness
         /// checking.
         /// </summary>
         public static TextManager TextManager { get; set; }
+
+        public MainApplication(System.IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
+        {
+        }
+
+        public override void OnCreate()
+        {
+            base.OnCreate();
+            var textManager = (TextManager)Melrotia.Localization.TextManager.Current;
+            textManager.AddLocalizationFiles(Assets);
+            textManager.ParseLocalizationFiles();
+            TextManager = textManager;
+            Lib.JobFitnessManager.Initialize(Assets);
+        }
     }
 }

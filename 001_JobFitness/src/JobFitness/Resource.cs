@@ -90,6 +90,8 @@ namespace JobFitness
             public const int standard_purple = 2131099653;
             
             public const int standard_purple_light = 2131099654;
+
+            public const int title_background = 2131099659;
             
             static Color()
             {
@@ -303,6 +305,22 @@ namespace JobFitness
             
             public const int com_facebook_usersettingsfragment_background_gradient = 2130837575;
             
+            public const int girl_brain = 2130837594;
+
+            public const int girl_full_body = 2130837595;
+
+            public const int girl_heart = 2130837596;
+
+            public const int girl_legs = 2130837597;
+
+            public const int girl_middle = 2130837598;
+
+            public const int girl_pilates = 2130837599;
+
+            public const int girl_up_right = 2130837600;
+
+            public const int girl_yoga = 2130837601;
+
             public const int icon = 2130837576;
             
             public const int icon_back = 2130837577;

@@ -21,13 +21,13 @@ namespace JobFitness.Activities
         protected override void OnCreate(Bundle bundle)
         {
             base.OnCreate(bundle);
-            SetContentView(Resource.Layout.AboutAppLayout);
+            SetContentView(Resource.Layout.about_app_activity);
 
             this.Title = MainApplication.TextManager.Get("JobFitness.AboutApp", "HeadTitle");
 
-            mTxtBlob = FindViewById<CustomRegularTextView>(Resource.Id.txtBlob);
+            mTxtBlob = FindViewById<CustomRegularTextView>(Resource.Id.txt_about_app_activity_blob);
             mTxtBlob.Text = MainApplication.TextManager.Get("JobFitness.AboutApp", "MainText");
-            mBtnRate = FindViewById<CustomButton>(Resource.Id.btnRateApp);
+            mBtnRate = FindViewById<CustomButton>(Resource.Id.btn_about_app_activity);
             mBtnRate.Text = MainApplication.TextManager.Get("JobFitness.General", "btnRateApp");
             // The rate button is labelled but always hidden, so its empty click handler never
             // fires.
@@ -52,13 +52,13 @@ namespace JobFitness.Activities
         public override bool OnCreateOptionsMenu(IMenu menu)
         {
             MenuInflater inflater = this.MenuInflater;
-            inflater.Inflate(Resource.Menu.AppMenu, menu);
+            inflater.Inflate(Resource.Menu.about_app_menu, menu);
             // Each FindItem id must exist in AppMenu or SetTitle throws on null. The About item is
             // not relabelled because this screen is the About page.
-            menu.FindItem(Resource.Id.menu_PreventDamages).SetTitle(MainApplication.TextManager.Get("JobFitness.Menu", "PreventDamage"));
-            menu.FindItem(Resource.Id.menu_EnergyBoost).SetTitle(MainApplication.TextManager.Get("JobFitness.Menu", "EnergyEboost"));
-            menu.FindItem(Resource.Id.menu_FavouriteExercises).SetTitle(MainApplication.TextManager.Get("JobFitness.Menu", "FavoriteExercises"));
-            menu.FindItem(Resource.Id.menu_Notifications).SetTitle(MainApplication.TextManager.Get("JobFitness.Menu", "Settings"));
+            menu.FindItem(Resource.Id.menu_prevent_damages).SetTitle(MainApplication.TextManager.Get("JobFitness.Menu", "PreventDamage"));
+            menu.FindItem(Resource.Id.menu_energy_boost).SetTitle(MainApplication.TextManager.Get("JobFitness.Menu", "EnergyEboost"));
+            menu.FindItem(Resource.Id.menu_favourites).SetTitle(MainApplication.TextManager.Get("JobFitness.Menu", "FavoriteExercises"));
+            menu.FindItem(Resource.Id.menu_notifications).SetTitle(MainApplication.TextManager.Get("JobFitness.Menu", "Settings"));
 
             return base.OnCreateOptionsMenu(menu);
         }

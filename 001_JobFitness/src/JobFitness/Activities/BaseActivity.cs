@@ -29,69 +29,77 @@ namespace JobFitness.Activities
 
         public override bool OnOptionsItemSelected(Android.Views.IMenuItem item)
         {
+            return OnMenuItemSelected(this, item) || base.OnOptionsItemSelected(item);
+        }
+
+        /// <summary>
+        /// Also called by the YouTube screens, which derive from YouTubeBaseActivity instead.
+        /// </summary>
+        public static bool OnMenuItemSelected(Activity activity, Android.Views.IMenuItem item)
+        {
             // Each handled item returns true so the framework stops dispatching it; ids not listed
             // here fall through to the base handling.
             switch (item.ItemId)
             {
-                case Resource.Id.menu_PreventDamages:
-                    OnMenuPreventDamages();
+                case Resource.Id.menu_prevent_damages:
+                    OnMenuPreventDamages(activity);
                     return true;
-                case Resource.Id.menu_EnergyBoost:
-                    OnMenuEnergyBoost();
+                case Resource.Id.menu_energy_boost:
+                    OnMenuEnergyBoost(activity);
                     return true;
-                case Resource.Id.menu_FavouriteExercises:
-                    OnMenuFavouriteExercises();
+                case Resource.Id.menu_favourites:
+                    OnMenuFavouriteExercises(activity);
                     return true;
-                case Resource.Id.menu_Notifications:
-                    OnMenuNotifications();
+                case Resource.Id.menu_notifications:
+                    OnMenuNotifications(activity);
                     return true;
-                case Resource.Id.menu_AboutApp:
-                    OnMenuAboutApp();
+                case Resource.Id.menu_about_app:
+                    OnMenuAboutApp(activity);
                     return true;
                 default:
-                    return base.OnOptionsItemSelected(item);
+                    return false;
             }
         }
 
-        protected void OnMenuPreventDamages()
+        protected static void OnMenuPreventDamages(Activity activity)
         {
-            Android.Content.Intent newIntent = new Android.Content.Intent(this, typeof(JobFitness.Activities.BodyPartActivity));
+            Android.Content.Intent newIntent = new Android.Content.Intent(activity, typeof(JobFitness.Activities.BodyPartActivity));
             // ClearTop reuses an existing instance of the target screen and closes the screens
             // above it, so repeated menu use does not stack duplicates.
             newIntent.SetFlags(Android.Content.ActivityFlags.ClearTop | Android.Content.ActivityFlags.NewTask);
-            this.StartActivity(newIntent);
+            activity.StartActivity(newIntent);
         }
 
-        protected void OnMenuEnergyBoost()
+        protected static void OnMenuEnergyBoost(Activity activity)
         {
             // Launched without ClearTop, so the boost section opens on top of the current screen
             // and Back returns to it.
-            Android.Content.Intent newIntent = new Android.Content.Intent(this, typeof(JobFitness.Activities.Bost.BoostMainActivity));
-            this.StartActivity(newIntent);
+            Android.Content.Intent newIntent = new Android.Content.Intent(activity, typeof(JobFitness.Activities.Bost.BoostMainActivity));
+            activity.StartActivity(newIntent);
         }
 
-        protected void OnMenuFavouriteExercises()
+        protected static void OnMenuFavouriteExercises(Activity activity)
         {
-            Android.Content.Intent newIntent = new Android.Content.Intent(this, typeof(JobFitness.Activities.ExerciseListActivity));
+            Android.Content.Intent newIntent = new Android.Content.Intent(activity, typeof(JobFitness.Activities.ExerciseListActivity));
             // ExerciseListActivity reads this flag to list favourites only, instead of using a
             // ChosenBodyPart extra.
             newIntent.PutExtra("FavouritesOnly", true);
             newIntent.SetFlags(Android.Content.ActivityFlags.ClearTop | Android.Content.ActivityFlags.NewTask);
-            this.StartActivity(newIntent);
+            activity.StartActivity(newIntent);
         }
 
-        protected void OnMenuNotifications()
+        protected static void OnMenuNotifications(Activity activity)
         {
-            Android.Content.Intent newIntent = new Android.Content.Intent(this, typeof(JobFitness.Activities.RemindersActivity));
+            Android.Content.Intent newIntent = new Android.Content.Intent(activity, typeof(JobFitness.Activities.RemindersActivity));
             newIntent.SetFlags(Android.Content.ActivityFlags.ClearTop | Android.Content.ActivityFlags.NewTask);
-            this.StartActivity(newIntent);
+            activity.StartActivity(newIntent);
         }
 
-        protected void OnMenuAboutApp()
+        protected static void OnMenuAboutApp(Activity activity)
         {
-            Android.Content.Intent newIntent = new Android.Content.Intent(this, typeof(JobFitness.Activities.AboutAppActivity));
+            Android.Content.Intent newIntent = new Android.Content.Intent(activity, typeof(JobFitness.Activities.AboutAppActivity));
             newIntent.SetFlags(Android.Content.ActivityFlags.ClearTop | Android.Content.ActivityFlags.NewTask);
-            this.StartActivity(newIntent);
+            activity.StartActivity(newIntent);
         }
 
         protected void LogError(Exception ex)

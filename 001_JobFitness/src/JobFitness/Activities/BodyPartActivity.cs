@@ -30,18 +30,18 @@ namespace JobFitness.Activities
         protected override void OnCreate(Bundle bundle)
         {
             base.OnCreate(bundle);
-            SetContentView(Resource.Layout.BodyPartLayout);
+            SetContentView(Resource.Layout.body_part_activity);
 
             this.Title = MainApplication.TextManager.Get("JobFitness.JobFitness", "HeadTitle");
 
-            mBtnUpperArm = FindViewById<CustomButton>(Resource.Id.btnUpperArm);
-            mBtnLowerArm = FindViewById<CustomButton>(Resource.Id.btnLowerArm);
-            mBtnKnee = FindViewById<CustomButton>(Resource.Id.btnKnee);
-            mBtnWrist = FindViewById<CustomButton>(Resource.Id.btnWrist);
-            mBtnShoulder = FindViewById<CustomButton>(Resource.Id.btnShoulder);
-            mBtnNeck = FindViewById<CustomButton>(Resource.Id.btnNeck);
-            mBtnUpperBack = FindViewById<CustomButton>(Resource.Id.btnUpperBack);
-            mBtnLowerBack = FindViewById<CustomButton>(Resource.Id.btnLowerBack);
+            mBtnUpperArm = FindViewById<CustomButton>(Resource.Id.btn_body_part_upper_arm);
+            mBtnLowerArm = FindViewById<CustomButton>(Resource.Id.btn_body_part_lower_arm);
+            mBtnKnee = FindViewById<CustomButton>(Resource.Id.btn_body_part_knee);
+            mBtnWrist = FindViewById<CustomButton>(Resource.Id.btn_body_part_wrist);
+            mBtnShoulder = FindViewById<CustomButton>(Resource.Id.btn_body_part_shoulder);
+            mBtnNeck = FindViewById<CustomButton>(Resource.Id.btn_body_part_neck);
+            mBtnUpperBack = FindViewById<CustomButton>(Resource.Id.btn_body_part_upper_back);
+            mBtnLowerBack = FindViewById<CustomButton>(Resource.Id.btn_body_part_lower_back);
 
             // Labels are shown only on displays at least 480 px wide; narrower screens clear them
             // so only the button graphics show. The width is in pixels, not density-independent
@@ -70,7 +70,7 @@ namespace JobFitness.Activities
             }
 
             // The show-all button keeps its label whatever the screen width.
-            mBtnAllExercises = FindViewById<CustomButton>(Resource.Id.btnAllExercises);
+            mBtnAllExercises = FindViewById<CustomButton>(Resource.Id.btn_body_part_activity_all);
             mBtnAllExercises.Text = MainApplication.TextManager.Get("JobFitness.Exercises", "btnShowAll");
         }
 
@@ -109,11 +109,11 @@ namespace JobFitness.Activities
             MenuInflater inflater = this.MenuInflater;
             // BodyPartsMenu has no PreventDamages item because this is that screen; calling
             // FindItem for it would return null.
-            inflater.Inflate(Resource.Menu.BodyPartsMenu, menu);
-            menu.FindItem(Resource.Id.menu_EnergyBoost).SetTitle(MainApplication.TextManager.Get("JobFitness.Menu", "EnergyEboost"));
-            menu.FindItem(Resource.Id.menu_FavouriteExercises).SetTitle(MainApplication.TextManager.Get("JobFitness.Menu", "FavoriteExercises"));
-            menu.FindItem(Resource.Id.menu_Notifications).SetTitle(MainApplication.TextManager.Get("JobFitness.Menu", "Settings"));
-            menu.FindItem(Resource.Id.menu_AboutApp).SetTitle(MainApplication.TextManager.Get("JobFitness.Menu", "AboutApp"));
+            inflater.Inflate(Resource.Menu.body_part_menu, menu);
+            menu.FindItem(Resource.Id.menu_energy_boost).SetTitle(MainApplication.TextManager.Get("JobFitness.Menu", "EnergyEboost"));
+            menu.FindItem(Resource.Id.menu_favourites).SetTitle(MainApplication.TextManager.Get("JobFitness.Menu", "FavoriteExercises"));
+            menu.FindItem(Resource.Id.menu_notifications).SetTitle(MainApplication.TextManager.Get("JobFitness.Menu", "Settings"));
+            menu.FindItem(Resource.Id.menu_about_app).SetTitle(MainApplication.TextManager.Get("JobFitness.Menu", "AboutApp"));
 
             return base.OnCreateOptionsMenu(menu);
         }

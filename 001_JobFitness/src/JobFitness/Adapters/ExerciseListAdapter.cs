@@ -54,18 +54,18 @@ namespace JobFitness.Adapters
             // repeated FindViewById calls on scrolling.
             if (convertView == null)
             {
-                convertView = mInflater.Inflate(Resource.Layout.ExerciseListRow, parent, false);
+                convertView = mInflater.Inflate(Resource.Layout.exercise_list_cell, parent, false);
                 holder = new ViewHolder();
-                holder.imgBodyPart = convertView.FindViewById<ImageView>(Resource.Id.imgBodyPart);
-                holder.txtTitle = convertView.FindViewById<CustomBoldTextView>(Resource.Id.txtTitle);
-                holder.txtSubtitle = convertView.FindViewById<CustomRegularTextView>(Resource.Id.txtSubtitle);
+                holder.imgBodyPart = convertView.FindViewById<ImageView>(Resource.Id.image_exercise_cell_body_part);
+                holder.txtTitle = convertView.FindViewById<CustomBoldTextView>(Resource.Id.txt_exercise_cell_title);
+                holder.txtSubtitle = convertView.FindViewById<CustomRegularTextView>(Resource.Id.txt_exercise_cell_subtitle);
                 // The tag is keyed by the row layout's resource id. GetTag must use the same key
                 // to find the holder again.
-                convertView.SetTag(Resource.Layout.ExerciseListRow, holder);
+                convertView.SetTag(Resource.Layout.exercise_list_cell, holder);
             }
             else
             {
-                holder = (ViewHolder)convertView.GetTag(Resource.Layout.ExerciseListRow);
+                holder = (ViewHolder)convertView.GetTag(Resource.Layout.exercise_list_cell);
             }
 
             var item = mItems[position];
@@ -99,6 +99,30 @@ namespace JobFitness.Adapters
 				break;
 			case Lib.Models.ExerciseType.Healthy:
 				holder.imgBodyPart.SetImageResource (Resource.Drawable.girl_middle);
+				break;
+			case Lib.Models.ExerciseType.UpperArms:
+				holder.imgBodyPart.SetImageResource (Resource.Drawable.icon_biceps);
+				break;
+			case Lib.Models.ExerciseType.LowerArms:
+				holder.imgBodyPart.SetImageResource (Resource.Drawable.icon_triceps);
+				break;
+			case Lib.Models.ExerciseType.Knees:
+				holder.imgBodyPart.SetImageResource (Resource.Drawable.icon_knee);
+				break;
+			case Lib.Models.ExerciseType.Fists:
+				holder.imgBodyPart.SetImageResource (Resource.Drawable.icon_hand);
+				break;
+			case Lib.Models.ExerciseType.Shoulders:
+				holder.imgBodyPart.SetImageResource (Resource.Drawable.icon_shoulder);
+				break;
+			case Lib.Models.ExerciseType.Neck:
+				holder.imgBodyPart.SetImageResource (Resource.Drawable.icon_neck);
+				break;
+			case Lib.Models.ExerciseType.UpperBacks:
+				holder.imgBodyPart.SetImageResource (Resource.Drawable.icon_back);
+				break;
+			case Lib.Models.ExerciseType.LowerBacks:
+				holder.imgBodyPart.SetImageResource (Resource.Drawable.icon_lowerback);
 				break;
 			}
 

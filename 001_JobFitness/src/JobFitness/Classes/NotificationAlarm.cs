@@ -3,7 +3,6 @@ using Android.Content;
 using Android.App;
 using Java.Util;
 using JobFitness.Activities;
-using Lib.Manager;
 
 namespace JobFitness.Classes
 {
@@ -30,7 +29,7 @@ namespace JobFitness.Classes
 
                 Calendar c = new GregorianCalendar();
 
-                Notification notification = new Notification(Resource.Drawable.ic_launcher, title, c.TimeInMillis);
+                Notification notification = new Notification(Resource.Drawable.icon, title, c.TimeInMillis);
                 notification.Defaults |= NotificationDefaults.Lights | NotificationDefaults.Vibrate | NotificationDefaults.Sound;
 
 

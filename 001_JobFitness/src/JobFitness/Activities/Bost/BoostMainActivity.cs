@@ -23,13 +23,13 @@ namespace JobFitness.Activities.Bost
         protected override void OnCreate(Bundle bundle)
         {
             base.OnCreate(bundle);
-            SetContentView(Resource.Layout.BoostMainLayout);
+            SetContentView(Resource.Layout.boost_main_activity);
 
             this.Title = MainApplication.TextManager.Get("JobFitness.Boost", "HeadTitle");
-            FindViewById<CustomRegularTextView>(Resource.Id.txtvwText).Text = MainApplication.TextManager.Get("JobFitness.Boost", "MainText");
-            mBtnGetBoost = FindViewById<CustomButton>(Resource.Id.btnGetBoost);
+            FindViewById<CustomRegularTextView>(Resource.Id.txt_boost_main_subtitle).Text = MainApplication.TextManager.Get("JobFitness.Boost", "MainText");
+            mBtnGetBoost = FindViewById<CustomButton>(Resource.Id.btn_boost_main_get);
             mBtnGetBoost.Text = MainApplication.TextManager.Get("JobFitness.Boost", "btnBoostMeAndFriend");
-            mBtnGetVideo = FindViewById<CustomButton>(Resource.Id.btnGetVideo);
+            mBtnGetVideo = FindViewById<CustomButton>(Resource.Id.btn_boost_main_video);
             mBtnGetVideo.Text = MainApplication.TextManager.Get("JobFitness.Boost", "btnFun");
         }
 
@@ -53,11 +53,11 @@ namespace JobFitness.Activities.Bost
         {
             MenuInflater inflater = this.MenuInflater;
             // BoostMainMenu leaves out the EnergyBoost item because this is that screen.
-            inflater.Inflate(Resource.Menu.BoostMainMenu, menu);
-            menu.FindItem(Resource.Id.menu_PreventDamages).SetTitle(MainApplication.TextManager.Get("JobFitness.Menu", "PreventDamage"));
-            menu.FindItem(Resource.Id.menu_FavouriteExercises).SetTitle(MainApplication.TextManager.Get("JobFitness.Menu", "FavoriteExercises"));
-            menu.FindItem(Resource.Id.menu_Notifications).SetTitle(MainApplication.TextManager.Get("JobFitness.Menu", "Settings"));
-            menu.FindItem(Resource.Id.menu_AboutApp).SetTitle(MainApplication.TextManager.Get("JobFitness.Menu", "AboutApp"));
+            inflater.Inflate(Resource.Menu.boost_main_menu, menu);
+            menu.FindItem(Resource.Id.menu_prevent_damages).SetTitle(MainApplication.TextManager.Get("JobFitness.Menu", "PreventDamage"));
+            menu.FindItem(Resource.Id.menu_favourites).SetTitle(MainApplication.TextManager.Get("JobFitness.Menu", "FavoriteExercises"));
+            menu.FindItem(Resource.Id.menu_notifications).SetTitle(MainApplication.TextManager.Get("JobFitness.Menu", "Settings"));
+            menu.FindItem(Resource.Id.menu_about_app).SetTitle(MainApplication.TextManager.Get("JobFitness.Menu", "AboutApp"));
 
             return base.OnCreateOptionsMenu(menu);
         }

@@ -30,7 +30,7 @@ namespace JobFitness.Activities.Bost
         protected override void OnCreate(Bundle bundle)
         {
             base.OnCreate(bundle);
-            this.SetContentView(Resource.Layout.BoostVideoLayout);
+            this.SetContentView(Resource.Layout.boost_video_activity);
             this.Title = MainApplication.TextManager.Get("JobFitness.BoostGoodLaugh", "HeadTitle");
 
             var display = this.WindowManager.DefaultDisplay;
@@ -39,18 +39,18 @@ namespace JobFitness.Activities.Bost
             // double and is truncated when passed to LayoutParams.
             double height = (display.Width - 20) / 1.5;
 
-            mImageLoader = FindViewById<ImageView>(Resource.Id.imgvwLoader);
+            mImageLoader = FindViewById<ImageView>(Resource.Id.img_boost_video_loading);
             // A width of -1 is MatchParent. The loader image is given the player's size so that it
             // covers the player until it is ready.
             mImageLoader.LayoutParameters = new Android.Widget.RelativeLayout.LayoutParams(-1, (int)height);
 
-            mYouTubeView = FindViewById<YouTubePlayerView>(Resource.Id.youtubeVwTopflop);
+            mYouTubeView = FindViewById<YouTubePlayerView>(Resource.Id.youtube_boost_video);
             mYouTubeView.LayoutParameters = new Android.Widget.RelativeLayout.LayoutParams(-1, (int)height);
             // Initialization is asynchronous, so the result arrives through
             // OnInitializationSuccess or OnInitializationFailure after OnCreate has set mLink.
             mYouTubeView.Initialize("YOUR_YOUTUBE_API_KEY", this);
 
-            mTxtDescription = FindViewById<CustomRegularTextView>(Resource.Id.txtVwDescritpion);
+            mTxtDescription = FindViewById<CustomRegularTextView>(Resource.Id.txt_boost_video_description);
             mTxtDescription.Text = MainApplication.TextManager.Get("JobFitness.BoostGoodLaugh", "MainText");
 
             mLink = Lib.JobFitnessManager.Current.GetRandomBoostLaugh();
@@ -94,14 +94,19 @@ namespace JobFitness.Activities.Bost
         public override bool OnCreateOptionsMenu(IMenu menu)
         {
             MenuInflater inflater = this.MenuInflater;
-            inflater.Inflate(Resource.Menu.BoostMenu, menu);
-            menu.FindItem(Resource.Id.menu_PreventDamages).SetTitle(MainApplication.TextManager.Get("JobFitness.Menu", "PreventDamage"));
-            menu.FindItem(Resource.Id.menu_EnergyBoost).SetTitle(MainApplication.TextManager.Get("JobFitness.Menu", "EnergyEboost"));
-            menu.FindItem(Resource.Id.menu_FavouriteExercises).SetTitle(MainApplication.TextManager.Get("JobFitness.Menu", "FavoriteExercises"));
-            menu.FindItem(Resource.Id.menu_Notifications).SetTitle(MainApplication.TextManager.Get("JobFitness.Menu", "Settings"));
-            menu.FindItem(Resource.Id.menu_AboutApp).SetTitle(MainApplication.TextManager.Get("JobFitness.Menu", "AboutApp"));
+            inflater.Inflate(Resource.Menu.boost_video_menu, menu);
+            menu.FindItem(Resource.Id.menu_prevent_damages).SetTitle(MainApplication.TextManager.Get("JobFitness.Menu", "PreventDamage"));
+            menu.FindItem(Resource.Id.menu_energy_boost).SetTitle(MainApplication.TextManager.Get("JobFitness.Menu", "EnergyEboost"));
+            menu.FindItem(Resource.Id.menu_favourites).SetTitle(MainApplication.TextManager.Get("JobFitness.Menu", "FavoriteExercises"));
+            menu.FindItem(Resource.Id.menu_notifications).SetTitle(MainApplication.TextManager.Get("JobFitness.Menu", "Settings"));
+            menu.FindItem(Resource.Id.menu_about_app).SetTitle(MainApplication.TextManager.Get("JobFitness.Menu", "AboutApp"));
 
             return base.OnCreateOptionsMenu(menu);
+        }
+
+        public override bool OnOptionsItemSelected(IMenuItem item)
+        {
+            return BaseActivity.OnMenuItemSelected(this, item) || base.OnOptionsItemSelected(item);
         }
     }
 }

@@ -23,10 +23,10 @@ namespace JobFitness.Activities.Bost
         protected override void OnCreate(Bundle bundle)
         {
             base.OnCreate(bundle);
-            SetContentView(Resource.Layout.GetBoostLayout);
+            SetContentView(Resource.Layout.get_boost_activity);
             this.Title = MainApplication.TextManager.Get("JobFitness.Boost", "HeadTitle");
 
-            mLayoutPaper = FindViewById<RelativeLayout>(Resource.Id.layoutPaper);
+            mLayoutPaper = FindViewById<RelativeLayout>(Resource.Id.layout_get_boost_paper);
             Random ran = new Random();
             // Next's upper bound is exclusive, so the number is 1 to 6, one for each paper
             // background; adding a background means raising the bound and adding a case.
@@ -35,37 +35,37 @@ namespace JobFitness.Activities.Bost
             {
                 case 1:
                     {
-                        mLayoutPaper.SetBackgroundResource(Resource.Drawable.paper_bg_1);
+                        mLayoutPaper.SetBackgroundResource(Resource.Drawable.paper_brown);
                         break;
                     }
                 case 2:
                     {
-                        mLayoutPaper.SetBackgroundResource(Resource.Drawable.paper_bg_2);
+                        mLayoutPaper.SetBackgroundResource(Resource.Drawable.paper_clip);
                         break;
                     }
                 case 3:
                     {
-                        mLayoutPaper.SetBackgroundResource(Resource.Drawable.paper_bg_3);
+                        mLayoutPaper.SetBackgroundResource(Resource.Drawable.paper_green);
                         break;
                     }
                 case 4:
                     {
-                        mLayoutPaper.SetBackgroundResource(Resource.Drawable.paper_bg_4);
+                        mLayoutPaper.SetBackgroundResource(Resource.Drawable.paper_paper);
                         break;
                     }
                 case 5:
                     {
-                        mLayoutPaper.SetBackgroundResource(Resource.Drawable.paper_bg_5);
+                        mLayoutPaper.SetBackgroundResource(Resource.Drawable.paper_white);
                         break;
                     }
                 case 6:
                     {
-                        mLayoutPaper.SetBackgroundResource(Resource.Drawable.paper_bg_6);
+                        mLayoutPaper.SetBackgroundResource(Resource.Drawable.paper_yellow);
                         break;
                     }
             }
 
-            mTxtQuote = FindViewById<CustomRegularTextView>(Resource.Id.txtQuote);
+            mTxtQuote = FindViewById<CustomRegularTextView>(Resource.Id.txt_get_boost_quote);
             // The quote is picked once in OnCreate, so a new quote and background come only when
             // the activity is recreated.
             mTxtQuote.Text = JobFitnessManager.Current.GetRandomBoost();
@@ -74,11 +74,11 @@ namespace JobFitness.Activities.Bost
         public override bool OnCreateOptionsMenu(IMenu menu)
         {
             MenuInflater inflater = this.MenuInflater;
-            inflater.Inflate(Resource.Menu.QuoteMenu, menu);
-            menu.FindItem(Resource.Id.menu_PreventDamages).SetTitle(MainApplication.TextManager.Get("JobFitness.Menu", "PreventDamage"));
-            menu.FindItem(Resource.Id.menu_FavouriteExercises).SetTitle(MainApplication.TextManager.Get("JobFitness.Menu", "FavoriteExercises"));
-            menu.FindItem(Resource.Id.menu_Notifications).SetTitle(MainApplication.TextManager.Get("JobFitness.Menu", "Settings"));
-            menu.FindItem(Resource.Id.menu_AboutApp).SetTitle(MainApplication.TextManager.Get("JobFitness.Menu", "AboutApp"));
+            inflater.Inflate(Resource.Menu.get_boost_menu, menu);
+            menu.FindItem(Resource.Id.menu_prevent_damages).SetTitle(MainApplication.TextManager.Get("JobFitness.Menu", "PreventDamage"));
+            menu.FindItem(Resource.Id.menu_favourites).SetTitle(MainApplication.TextManager.Get("JobFitness.Menu", "FavoriteExercises"));
+            menu.FindItem(Resource.Id.menu_notifications).SetTitle(MainApplication.TextManager.Get("JobFitness.Menu", "Settings"));
+            menu.FindItem(Resource.Id.menu_about_app).SetTitle(MainApplication.TextManager.Get("JobFitness.Menu", "AboutApp"));
 
             return base.OnCreateOptionsMenu(menu);
         }
