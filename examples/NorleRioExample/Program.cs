@@ -45,6 +45,20 @@ namespace NorleRioExample
             Android.Device.Tap(args[4]);
             Console.WriteLine("open dialogs after the press: " + Android.Device.Dialogs.Count);
 
+            Console.WriteLine("== custom dialogs");
+            var oneButton = JobFitness.Views.CustomDialog.GetDialogWithOneButton(context, "", text, buttons[0]);
+            var twoButtons = JobFitness.Views.CustomDialog.GetDialogWithTwoButtons(context, "JobFitness", text, buttons[1], buttons[0]);
+            var spinner = JobFitness.Views.CustomDialog.GetDialogWithProgressSpinner(context, text, "");
+            twoButtons.PositiveButton.Click += (s, e) => { Console.WriteLine("custom positive handler ran"); twoButtons.Dismiss(); };
+            foreach (var custom in new[] { oneButton, twoButtons, spinner })
+            {
+                custom.Show();
+                Console.WriteLine(Android.Device.Screen());
+                custom.Dismiss();
+            }
+            twoButtons.Show();
+            Android.Device.Tap("btn_custom_dialog_positive");
+
             Console.WriteLine("== log backend");
             var credentials = args[0].Split(':');
             var dbPath = Path.Combine(Android.Device.DataDir, "logs.db");

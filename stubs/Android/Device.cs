@@ -72,7 +72,8 @@ namespace Android
 
         public static string AppDir
         {
-            get { return AppResource != null ? Path.GetDirectoryName(AppResource.Assembly.Location) : AppDomain.CurrentDomain.BaseDirectory; }
+            // CodeBase is where the assembly was loaded from, also when a test runner shadow-copies it.
+            get { return AppResource != null ? Path.GetDirectoryName(new Uri(AppResource.Assembly.CodeBase).LocalPath) : AppDomain.CurrentDomain.BaseDirectory; }
         }
 
         public static Activity Front { get { return Stack.LastOrDefault(); } }
@@ -276,7 +277,9 @@ namespace Android
                 if (alarm == null) break;
                 var due = FromMillis(alarm.TriggerAtMillis);
                 if (due > Now) Now = due;
-                if (alarm.IntervalMillis > 0) alarm.TriggerAtMillis += alarm.IntervalMillis; else Alarms.Remove(alarm);
+                // A repeating alarm missed more than once goes off once, as on a device.
+                if (alarm.IntervalMillis <= 0) Alarms.Remove(alarm);
+                while (alarm.IntervalMillis > 0 && alarm.TriggerAtMillis <= ToMillis(Now)) alarm.TriggerAtMillis += alarm.IntervalMillis;
                 alarm.Operation.Send();
                 RunPending();
             }
@@ -296,9 +299,9 @@ namespace Android
         public static string Screen()
         {
             var sb = new StringBuilder();
-            if (Front == null)
+            if (Front == null && Dialogs.Count == 0)
                 sb.AppendLine("(no activity)");
-            else
+            else if (Front != null)
             {
                 var bar = Front.Window.TitleBar;
                 sb.AppendLine("screen " + Front.GetType().Name + " \"" + Front.Title + "\"" + (bar.BackgroundColor != null ? " bar=" + bar.BackgroundColor : ""));
