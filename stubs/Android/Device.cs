@@ -237,8 +237,8 @@ namespace Android
         public static void Tap(string idName)
         {
             int id = ResourceId("Id", idName);
-            var root = Dialogs.Count > 0 ? Dialogs.Last().ContentView : Front.ContentView;
-            var view = Visible(root).FirstOrDefault(v => v.Id == id);
+            var roots = Dialogs.Select(d => d.ContentView).Reverse().Concat(Stack.Select(a => a.ContentView).Reverse().Take(1));
+            var view = roots.SelectMany(Visible).FirstOrDefault(v => v.Id == id);
             if (view == null) throw new ArgumentException("no view " + idName + " on screen");
             view.PerformClick();
             RunPending();

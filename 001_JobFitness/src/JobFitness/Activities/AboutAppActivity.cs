@@ -53,7 +53,7 @@ namespace JobFitness.Activities
         {
             MenuInflater inflater = this.MenuInflater;
             inflater.Inflate(Resource.Menu.about_app_menu, menu);
-            // Each FindItem id must exist in AppMenu or SetTitle throws on null. The About item is
+            // Each FindItem id must exist in about_app_menu or SetTitle throws on null. The About item is
             // not relabelled because this screen is the About page.
             menu.FindItem(Resource.Id.menu_prevent_damages).SetTitle(MainApplication.TextManager.Get("JobFitness.Menu", "PreventDamage"));
             menu.FindItem(Resource.Id.menu_energy_boost).SetTitle(MainApplication.TextManager.Get("JobFitness.Menu", "EnergyEboost"));

@@ -107,7 +107,7 @@ namespace JobFitness.Activities
         public override bool OnCreateOptionsMenu(IMenu menu)
         {
             MenuInflater inflater = this.MenuInflater;
-            // BodyPartsMenu has no PreventDamages item because this is that screen; calling
+            // body_part_menu has no PreventDamages item because this is that screen; calling
             // FindItem for it would return null.
             inflater.Inflate(Resource.Menu.body_part_menu, menu);
             menu.FindItem(Resource.Id.menu_energy_boost).SetTitle(MainApplication.TextManager.Get("JobFitness.Menu", "EnergyEboost"));

@@ -52,7 +52,7 @@ namespace JobFitness.Activities.Bost
         public override bool OnCreateOptionsMenu(IMenu menu)
         {
             MenuInflater inflater = this.MenuInflater;
-            // BoostMainMenu leaves out the EnergyBoost item because this is that screen.
+            // boost_main_menu leaves out the EnergyBoost item because this is that screen.
             inflater.Inflate(Resource.Menu.boost_main_menu, menu);
             menu.FindItem(Resource.Id.menu_prevent_damages).SetTitle(MainApplication.TextManager.Get("JobFitness.Menu", "PreventDamage"));
             menu.FindItem(Resource.Id.menu_favourites).SetTitle(MainApplication.TextManager.Get("JobFitness.Menu", "FavoriteExercises"));
