@@ -16,15 +16,12 @@ namespace Android.App
         public bool MainLauncher { get; set; }
         public bool NoHistory { get; set; }
         public string Icon { get; set; }
-        public string Theme { get; set; }
         public Android.Content.PM.ScreenOrientation ScreenOrientation { get; set; }
     }
 
     [AttributeUsage(AttributeTargets.Class)]
     public class ApplicationAttribute : Attribute
     {
-        public string Label { get; set; }
-        public string Icon { get; set; }
     }
 
     public class Application : Context
@@ -52,7 +49,6 @@ namespace Android.App
         public MenuInflater MenuInflater { get { return new MenuInflater(this); } }
         public LayoutInflater LayoutInflater { get { return new LayoutInflater(this); } }
         public View ContentView { get { return mContent; } }
-        internal bool IsFinished { get; set; }
 
         public string Title
         {
@@ -148,6 +144,7 @@ namespace Android.App
                 {
                     var which = b.Item1;
                     var handler = b.Item3;
+                    // Positive (-1), negative (-2) and neutral (-3) get Android's button1, button2 and button3.
                     var button = new Button(mContext) { Id = Android.Resource.Id.Button1 - 1 - (int)which, Text = b.Item2 };
                     button.Click += (s, e) =>
                     {
@@ -202,8 +199,6 @@ namespace Android.App
             Device.Notifications[id] = notification;
             Device.Print("notification " + id + ": " + notification.ContentTitle + " - " + notification.ContentText);
         }
-
-        public void Cancel(int id) { Device.Notifications.Remove(id); }
     }
 
     public enum PendingIntentFlags { UpdateCurrent = 134217728 }

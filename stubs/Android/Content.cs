@@ -79,7 +79,6 @@ namespace Android.Content
     [AttributeUsage(AttributeTargets.Class)]
     public class BroadcastReceiverAttribute : Attribute
     {
-        public bool Enabled { get; set; }
     }
 
     public class DialogClickEventArgs : EventArgs

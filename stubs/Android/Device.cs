@@ -37,7 +37,6 @@ namespace Android
         public static readonly List<Dialog> Dialogs = new List<Dialog>();
         public static readonly SortedDictionary<int, Notification> Notifications = new SortedDictionary<int, Notification>();
         public static readonly List<Alarm> Alarms = new List<Alarm>();
-        public static readonly List<string> Toasts = new List<string>();
 
         public static Application App { get; private set; }
         public static int DisplayWidth = 720;
@@ -65,10 +64,12 @@ namespace Android
                 if (sAppResource == null)
                     sAppResource = AppDomain.CurrentDomain.GetAssemblies().Where(a => a != typeof(Device).Assembly && !a.IsDynamic)
                         .SelectMany(a => { try { return a.GetTypes(); } catch (ReflectionTypeLoadException) { return new Type[0]; } })
-                        .FirstOrDefault(t => t.Name == "Resource" && t.GetNestedType("Layout") != null);
+                        .FirstOrDefault(IsAppResource);
                 return sAppResource;
             }
         }
+
+        static bool IsAppResource(Type type) { return type.Name == "Resource" && type.GetNestedType("Layout") != null; }
 
         public static string AppDir
         {
@@ -89,10 +90,9 @@ namespace Android
         /// </summary>
         public static void Boot(Assembly app, int width = 720, string locale = "en-US", string dataDir = null, bool youTube = true)
         {
-            Stack.Clear(); Dialogs.Clear(); Notifications.Clear(); Alarms.Clear(); Toasts.Clear();
+            Stack.Clear(); Dialogs.Clear(); Notifications.Clear(); Alarms.Clear();
             lock (sQueue) sQueue.Clear();
             sResumed = null;
-            sAppResource = app.GetTypes().FirstOrDefault(t => t.Name == "Resource" && t.GetNestedType("Layout") != null);
             DisplayWidth = width;
             YouTubeAvailable = youTube;
             sDataDir = dataDir;
@@ -100,6 +100,7 @@ namespace Android
             sUiThread = Thread.CurrentThread;
             Thread.CurrentThread.CurrentUICulture = new CultureInfo(locale);
             var types = app.GetTypes();
+            sAppResource = types.FirstOrDefault(IsAppResource);
             var appType = types.FirstOrDefault(t => t.IsDefined(typeof(ApplicationAttribute), false));
             App = appType == null ? new Application() : (Application)Activator.CreateInstance(appType, IntPtr.Zero, Android.Runtime.JniHandleOwnership.DoNotTransfer);
             App.OnCreate();
@@ -165,7 +166,6 @@ namespace Android
 
         static void Remove(Activity activity)
         {
-            activity.IsFinished = true;
             if (sResumed == activity) Pause();
             Stack.Remove(activity);
         }

@@ -118,7 +118,7 @@ namespace Android.Util
 
 namespace Android.Runtime
 {
-    public enum JniHandleOwnership { DoNotTransfer = 0, TransferLocalRef = 1 }
+    public enum JniHandleOwnership { DoNotTransfer = 0 }
 
     public static class ResourceIdManager
     {
@@ -160,7 +160,7 @@ namespace Java.Lang
 
 namespace Java.Util
 {
-    public enum CalendarField { DayOfWeek = 7, HourOfDay = 11, Minute = 12 }
+    public enum CalendarField { DayOfWeek = 7 }
 
     /// <summary>Reads the device clock, in the machine's time zone.</summary>
     public abstract class Calendar : Java.Lang.Object
@@ -173,17 +173,12 @@ namespace Java.Util
         public long TimeInMillis
         {
             get { return Android.Device.ToMillis(mTime); }
-            set { mTime = Android.Device.FromMillis(value); }
         }
 
+        /// <summary>DayOfWeek counts from Sunday = 1.</summary>
         public int Get(CalendarField field)
         {
-            switch (field)
-            {
-                case CalendarField.DayOfWeek: return (int)mTime.DayOfWeek + 1;
-                case CalendarField.HourOfDay: return mTime.Hour;
-                default: return mTime.Minute;
-            }
+            return (int)mTime.DayOfWeek + 1;
         }
     }
 

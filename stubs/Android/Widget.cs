@@ -184,7 +184,6 @@ namespace Android.Widget
 
         public void Show()
         {
-            Device.Toasts.Add(mText);
             Device.Print("toast: " + mText);
         }
     }
