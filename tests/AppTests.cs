@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
@@ -268,11 +269,16 @@ namespace Tests
             texts.AddLocalizationFiles(folder);
             texts.ParseLocalizationFiles();
 
-            Assert.Equal("1,234 of you {missing}", texts.Get(new CultureInfo("en-GB"), "A.B", "count", new { count = 1234, name = "you" }));
-            Assert.Equal("1.234 von dir", texts.Get(new CultureInfo("de-AT"), "A.B", "count", new { count = 1234, name = "dir" }));
+            Assert.Equal("1,234 of you {missing}", texts.Get(new CultureInfo("en-GB"), "A.B", "count", Parameters(1234, "you")));
+            Assert.Equal("1.234 von dir", texts.Get(new CultureInfo("de-AT"), "A.B", "count", Parameters(1234, "dir")));
             Assert.Equal("{count:N0} of {name} {missing}", texts.Get(new CultureInfo("en"), "A.B", "count"));
             Assert.Equal("", texts.Get(new CultureInfo("fr-FR"), "A.B", "count"));
             Assert.Equal("", texts.Get(new CultureInfo("en"), "A.B", "nothing"));
+        }
+
+        static DicitionaryParameterSet Parameters(int count, string name)
+        {
+            return new Dictionary<string, object> { { "count", count }, { "name", name } };
         }
     }
 }

@@ -1,5 +1,3 @@
-using System.Collections.Generic;
-
 namespace Melrotia.Localization
 {
 	/// <summary>
@@ -9,8 +7,7 @@ namespace Melrotia.Localization
 	{
 		/// <summary>
 		/// A <see cref="ParameterSet"/> is used as it is, or copied when <paramref name="copy"/> is true;
-		/// a dictionary gives its entries, and any other object its public properties, so
-		/// new { count = 3 } gives the parameter "count". Null gives an empty set.
+		/// anything else, null included, gives an empty set.
 		/// </summary>
 		public static ParameterSet ParamsToParameterSet(object value, bool copy)
 		{
@@ -19,21 +16,10 @@ namespace Melrotia.Localization
 				return set;
 
 			var result = new DicitionaryParameterSet();
-			var dictionary = value as IDictionary<string, object>;
 			if (set != null)
 			{
 				foreach (var key in set.Keys)
 					result[key] = set[key].Clone();
-			}
-			else if (dictionary != null)
-			{
-				foreach (var pair in dictionary)
-					result.SetObject(pair.Key, pair.Value);
-			}
-			else if (value != null)
-			{
-				foreach (var property in value.GetType().GetProperties())
-					result.SetObject(property.Name, property.GetValue(value, null));
 			}
 			return result;
 		}
