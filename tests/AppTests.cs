@@ -264,7 +264,7 @@ namespace Tests
             File.WriteAllText(Path.Combine(folder.FullName, "Texts.xml"),
                 "<l><namespace name='A'><namespace name='B'><string key='count'>{count:N0} of {name} {missing}</string></namespace></namespace></l>");
             File.WriteAllText(Path.Combine(folder.FullName, "Texts.de.xml"),
-                "<l><namespace name='A'><namespace name='B'><string key='count'>{count:N0} von {name}</string></namespace></namespace></l>");
+                "<l><namespace name='A'><namespace name='B'><string key='count'>{count:N0} von {Name}</string></namespace></namespace></l>");
             var texts = new FileTextManager();
             texts.AddLocalizationFiles(folder);
             texts.ParseLocalizationFiles();

@@ -172,15 +172,25 @@ namespace Tests
             var server = StartBackend();
             using (var manager = new RecordingManager("wrong", DbPath))
             {
-                manager.LogSessionStart(null);
-                manager.LogEvent(AppBackendManager.EventType.ButtonClick);
-                manager.LogSessionEnd();
                 manager.StartPostThread();
+                // Logging goes on while the post thread drops refused sessions on the same command.
+                while (Refusals(manager) < 20)
+                {
+                    Assert.True(manager.LogSessionStart(null));
+                    Assert.True(manager.LogEvent(AppBackendManager.EventType.ButtonClick));
+                }
+                manager.LogSessionEnd();
                 WaitFor(() => Count(DbPath, "Sessions") == 0);
                 manager.StopPostThread();
                 Assert.Empty(server.Sessions);
+                lock (manager.Messages) Assert.Equal(Refusals(manager), manager.Messages.Count(m => m.Contains("exception")));
             }
             server.Stop();
+        }
+
+        static int Refusals(RecordingManager manager)
+        {
+            lock (manager.Messages) return manager.Messages.Count(m => m.Contains("(401)"));
         }
 
         [Fact]

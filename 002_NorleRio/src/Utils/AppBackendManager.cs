@@ -81,6 +81,7 @@ namespace NorleRio.Utils
         
         public void Dispose()
         {
+            StopPostThread();
             ReleaseDatabase();
             Instance = null;
             GC.SuppressFinalize(this);
@@ -427,8 +428,16 @@ namespace NorleRio.Utils
                         if (backendSessionId == BackendSessionIdInvalid)
                         {
                             //Disable current session
-                            DeleteSession(mPostSessionData);
-                            mPostSessionData = null;
+                            try
+                            {
+                                Monitor.Enter(mDbLock);
+                                DeleteSession(mPostSessionData);
+                                mPostSessionData = null;
+                            }
+                            finally
+                            {
+                                Monitor.Exit(mDbLock);
+                            }
                         }
                         else
                         {

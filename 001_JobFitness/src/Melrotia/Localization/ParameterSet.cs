@@ -137,9 +137,8 @@ namespace Melrotia.Localization
 		/// </returns>
 		public override bool Contains(string key)
 		{
-			// Compares against the stored lower-cased keys exactly. The argument itself is not
-			// lower-cased here.
-			return _values.ContainsKey(key);
+			// Stored keys are lower-cased, so the argument is lower-cased too, as in the indexer.
+			return _values.ContainsKey(key.ToLowerInvariant());
 		}
 
 		/// <summary>

@@ -48,7 +48,7 @@ namespace Melrotia.Localization
 				if (!mLocalizationFiles.TryGetValue(lang, out files))
 				{
 					files = new ConcurrentBag<XDocument>();
-					mLocalizationFiles.TryAdd(lang, files);
+					files = mLocalizationFiles.GetOrAdd(lang, files);
 				}
 
 				string res;
