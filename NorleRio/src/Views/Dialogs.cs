@@ -21,18 +21,18 @@ namespace NorleRio.Views
 		{
 			// The single button is added as the neutral button with no handler, so pressing it
 			// only closes the box.
-			return ShowAlertDialog (context, title, message, (String)null, 
-				buttonText, (String)null, (EventHandler<DialogClickEventArgs>)null, 
-				(EventHandler<DialogClickEventArgs>)null, (EventHandler<DialogClickEventArgs>)null);
+			return ShowAlertDialog (context, title, message, null, 
+				buttonText, null, null, 
+				null, null);
 		}
 
 		public static AlertDialog ShowAlertDialog (Context context, 
 			string title, string message, string buttonText, EventHandler<DialogClickEventArgs> handler)
 		{
 			// The single button is the neutral one, and the handler is attached to it.
-			return ShowAlertDialog (context, title, message, (String)null, 
-				buttonText, (String)null, (EventHandler<DialogClickEventArgs>)null, 
-				handler, (EventHandler<DialogClickEventArgs>)null);
+			return ShowAlertDialog (context, title, message, null, 
+				buttonText, null, null, 
+				handler, null);
 		}
 
 		public static AlertDialog ShowAlertDialog (Context context, 
@@ -40,8 +40,8 @@ namespace NorleRio.Views
 			EventHandler<DialogClickEventArgs> positiveHandler, EventHandler<DialogClickEventArgs> neutralHandler)
 		{
 			return ShowAlertDialog (context, title, message, positiveBtnText, neutralBtnText, 
-				(String)null, positiveHandler, 
-				neutralHandler, (EventHandler<DialogClickEventArgs>)null);
+				null, positiveHandler, 
+				neutralHandler, null);
 		}
 
 		public static AlertDialog ShowAlertDialog (Context context, string title, 
@@ -67,8 +67,7 @@ namespace NorleRio.Views
 			}
 
 			// Create builds the box without showing it, so the caller must call Show.
-			var dialog = alert.Create ();
-			return dialog;
+			return alert.Create ();
 		}
 	}
 }
