@@ -12,16 +12,15 @@ namespace JobFitness.Activities
             base.OnCreate(bundle);
             // The built-in title view is only there when the window shows a standard title bar, so
             // the lookup can return null and the recolouring is skipped.
-            Android.Widget.TextView v = (Android.Widget.TextView)Window.FindViewById(Android.Resource.Id.Title);
-            if (v != null)
+            Android.Widget.TextView titleView = (Android.Widget.TextView)Window.FindViewById(Android.Resource.Id.Title);
+            if (titleView != null)
             {
-                v.SetTextColor(Android.Graphics.Color.White);
+                titleView.SetTextColor(Android.Graphics.Color.White);
                 // The title's parent is the bar strip itself; painting it gives the whole bar the
                 // title_background colour, not just the text.
-                var v2 = v.Parent;
-                if (v2 != null && v2 is Android.Views.View)
+                var view = titleView.Parent as Android.Views.View;
+                if (view != null)
                 {
-                    var view = (Android.Views.View)v2;
                     view.SetBackgroundColor(this.Resources.GetColor(Resource.Color.title_background));
                 }
             }
@@ -83,7 +82,7 @@ namespace JobFitness.Activities
             Android.Content.Intent newIntent = new Android.Content.Intent(activity, typeof(JobFitness.Activities.ExerciseListActivity));
             // ExerciseListActivity reads this flag to list favourites only, instead of using a
             // ChosenBodyPart extra.
-            newIntent.PutExtra("FavouritesOnly", true);
+            newIntent.PutExtra(MainApplication.FAVOURITES_ONLY, true);
             newIntent.SetFlags(Android.Content.ActivityFlags.ClearTop | Android.Content.ActivityFlags.NewTask);
             activity.StartActivity(newIntent);
         }

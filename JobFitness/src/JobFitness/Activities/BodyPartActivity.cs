@@ -171,7 +171,7 @@ namespace JobFitness.Activities
         private void OnChosenBodyPart(ExerciseType bodyPart)
         {
             Intent intent = new Intent(this, typeof(ExerciseListActivity));
-            intent.PutExtra("ChosenBodyPart", (int)bodyPart);
+            intent.PutExtra(MainApplication.CHOSEN_BODY_PART, (int)bodyPart);
             this.StartActivity(intent);
         }
     }
