@@ -198,8 +198,8 @@ namespace Com.Google.Android.Youtube.Player
 
     public interface IYouTubePlayerOnInitializedListener
     {
-        void OnInitializationFailure(IYouTubePlayerProvider p0, YouTubeInitializationResult p1);
-        void OnInitializationSuccess(IYouTubePlayerProvider p0, IYouTubePlayer p1, bool p2);
+        void OnInitializationFailure(IYouTubePlayerProvider provider, YouTubeInitializationResult result);
+        void OnInitializationSuccess(IYouTubePlayerProvider provider, IYouTubePlayer player, bool wasRestored);
     }
 
     public class YouTubeInitializationResult : Java.Lang.Object

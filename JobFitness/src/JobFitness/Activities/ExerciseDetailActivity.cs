@@ -59,20 +59,20 @@ namespace JobFitness.Activities
             JobFitnessManager.Current.SetFavourite(this, mExercise, mBtnFavourite.Checked);
         }
 
-        public void OnInitializationFailure(IYouTubePlayerProvider p0, YouTubeInitializationResult p1)
+        public void OnInitializationFailure(IYouTubePlayerProvider provider, YouTubeInitializationResult result)
         {
-            if (p1.IsUserRecoverableError)
+            if (result.IsUserRecoverableError)
             {
-                p1.GetErrorDialog(this, 1).Show();
+                result.GetErrorDialog(this, 1).Show();
             }
         }
 
-        public void OnInitializationSuccess(IYouTubePlayerProvider p0, IYouTubePlayer p1, bool p2)
+        public void OnInitializationSuccess(IYouTubePlayerProvider provider, IYouTubePlayer player, bool wasRestored)
         {
             mImageLoader.Visibility = ViewStates.Gone;
-            if (!p2)
+            if (!wasRestored)
             {
-                p1.CueVideo(mLink);
+                player.CueVideo(mLink);
             }
         }
 

@@ -40,12 +40,12 @@ namespace JobFitness.Activities.Bost
             double height = (display.Width - 20) / 1.5;
 
             mImageLoader = FindViewById<ImageView>(Resource.Id.img_boost_video_loading);
-            // A width of -1 is MatchParent. The loader image is given the player's size so that it
-            // covers the player until it is ready.
-            mImageLoader.LayoutParameters = new Android.Widget.RelativeLayout.LayoutParams(-1, (int)height);
+            // The loader image is given the player's size so that it covers the player until it is
+            // ready.
+            mImageLoader.LayoutParameters = new Android.Widget.RelativeLayout.LayoutParams(ViewGroup.LayoutParams.MatchParent, (int)height);
 
             mYouTubeView = FindViewById<YouTubePlayerView>(Resource.Id.youtube_boost_video);
-            mYouTubeView.LayoutParameters = new Android.Widget.RelativeLayout.LayoutParams(-1, (int)height);
+            mYouTubeView.LayoutParameters = new Android.Widget.RelativeLayout.LayoutParams(ViewGroup.LayoutParams.MatchParent, (int)height);
             // Initialization is asynchronous, so the result arrives through
             // OnInitializationSuccess or OnInitializationFailure after OnCreate has set mLink.
             mYouTubeView.Initialize("YOUR_YOUTUBE_API_KEY", this);
@@ -70,24 +70,24 @@ namespace JobFitness.Activities.Bost
             base.OnPause();
         }
 
-        public void OnInitializationFailure(IYouTubePlayerProvider p0, YouTubeInitializationResult p1)
+        public void OnInitializationFailure(IYouTubePlayerProvider provider, YouTubeInitializationResult result)
         {
-            if (p1.IsUserRecoverableError)
+            if (result.IsUserRecoverableError)
             {
                 // The error dialog lets the user fix recoverable cases, such as a missing or
                 // outdated YouTube service. Other failures leave the loader image showing.
-                p1.GetErrorDialog(this, 1).Show();
+                result.GetErrorDialog(this, 1).Show();
             }
         }
 
-        public void OnInitializationSuccess(IYouTubePlayerProvider p0, IYouTubePlayer p1, bool p2)
+        public void OnInitializationSuccess(IYouTubePlayerProvider provider, IYouTubePlayer player, bool wasRestored)
         {
             mImageLoader.Visibility = ViewStates.Gone;
-            // p2 is true when the player was restored from an earlier state, and cueing again
-            // would reset it. CueVideo loads the video without autoplay.
-            if (!p2)
+            // wasRestored is true when the player was restored from an earlier state, and cueing
+            // again would reset it. CueVideo loads the video without autoplay.
+            if (!wasRestored)
             {
-                p1.CueVideo(mLink);
+                player.CueVideo(mLink);
             }
         }
 
