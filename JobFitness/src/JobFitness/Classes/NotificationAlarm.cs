@@ -15,15 +15,15 @@ namespace JobFitness.Classes
     {
         NotificationManager mNotificationManager;
 
-        public override void OnReceive(Context context, Intent i)
+        public override void OnReceive(Context context, Intent intent)
         {
             try
             {
                 // Needs MainApplication.TextManager to be assigned. If it is null, the exception
                 // is caught below and no notification appears.
                 var title = MainApplication.TextManager.Get("JobFitness.Settings", "NotificationTitle");
-                var longDescription = MainApplication.TextManager.Get("JobFitness.Settings", "NotificationTitle");
-                var ExerciseDescription = MainApplication.TextManager.Get("JobFitness.Settings", "NotificationBody");
+                var contentTitle = MainApplication.TextManager.Get("JobFitness.Settings", "NotificationTitle");
+                var contentText = MainApplication.TextManager.Get("JobFitness.Settings", "NotificationBody");
 
                 mNotificationManager = (NotificationManager)context.GetSystemService(Context.NotificationService);
 
@@ -33,9 +33,9 @@ namespace JobFitness.Classes
                 notification.Defaults |= NotificationDefaults.Lights | NotificationDefaults.Vibrate | NotificationDefaults.Sound;
 
 
-                Intent j = new Intent(context, typeof(SplashActivity));
-                PendingIntent pending = PendingIntent.GetActivity(context, 0, j, 0);
-                notification.SetLatestEventInfo(context, longDescription, ExerciseDescription, pending);
+                Intent splashIntent = new Intent(context, typeof(SplashActivity));
+                PendingIntent pending = PendingIntent.GetActivity(context, 0, splashIntent, 0);
+                notification.SetLatestEventInfo(context, contentTitle, contentText, pending);
                 notification.Flags |= NotificationFlags.AutoCancel;
                 // Saturday and Sunday are skipped, using the device's default time zone.
                 if (c.Get(CalendarField.DayOfWeek) != Calendar.Sunday && c.Get(CalendarField.DayOfWeek) != Calendar.Saturday)

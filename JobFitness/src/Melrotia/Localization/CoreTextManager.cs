@@ -220,13 +220,13 @@ namespace Melrotia.Localization
 			{
 				// Nested names are joined with dots, so <namespace name="JobFitness"><namespace
 				// name="Settings"> gives "JobFitness.Settings".
-				var concurrent = currentNamespace;
+				var childNamespace = currentNamespace;
 				if (!string.IsNullOrWhiteSpace(currentNamespace))
 				{
-					concurrent += ".";
+					childNamespace += ".";
 				}
-				concurrent += child.Attribute(XName.Get("name")).Value;
-				AddLocalizedValues(culture, child, concurrent);
+				childNamespace += child.Attribute(XName.Get("name")).Value;
+				AddLocalizedValues(culture, child, childNamespace);
 			}
 		}
 	}
