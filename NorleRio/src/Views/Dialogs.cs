@@ -21,27 +21,21 @@ namespace NorleRio.Views
 		{
 			// The single button is added as the neutral button with no handler, so pressing it
 			// only closes the box.
-			return ShowAlertDialog (context, title, message, null, 
-				buttonText, null, null, 
-				null, null);
+			return ShowAlertDialog (context, title, message, null, buttonText, null, null, null, null);
 		}
 
 		public static AlertDialog ShowAlertDialog (Context context, 
 			string title, string message, string buttonText, EventHandler<DialogClickEventArgs> handler)
 		{
 			// The single button is the neutral one, and the handler is attached to it.
-			return ShowAlertDialog (context, title, message, null, 
-				buttonText, null, null, 
-				handler, null);
+			return ShowAlertDialog (context, title, message, null, buttonText, null, null, handler, null);
 		}
 
 		public static AlertDialog ShowAlertDialog (Context context, 
 			string title, string message, string positiveBtnText, string neutralBtnText, 
 			EventHandler<DialogClickEventArgs> positiveHandler, EventHandler<DialogClickEventArgs> neutralHandler)
 		{
-			return ShowAlertDialog (context, title, message, positiveBtnText, neutralBtnText, 
-				null, positiveHandler, 
-				neutralHandler, null);
+			return ShowAlertDialog (context, title, message, positiveBtnText, neutralBtnText, null, positiveHandler, neutralHandler, null);
 		}
 
 		public static AlertDialog ShowAlertDialog (Context context, string title, 
